@@ -26,14 +26,15 @@ namespace UnityEngine
         /// <summary>Clears every object and resets time, input and the random seed.</summary>
         public static void Reset(int seed)
         {
-            foreach (var go in gameObjects.ToList())
-                go.destroyed = true;
+            foreach (var c in components)
+                c.destroyed = c.gameObject.destroyed = true;
             gameObjects.Clear();
             components.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
             touching.Clear();
             Resources.assets.Clear();
+            Shader.names.Clear();
             Time.Reset();
             Input.held.Clear();
             Input.Next();
