@@ -23,6 +23,7 @@ public class PatrollTaskState : TaskState
 
     public override void OnEnter() 
     {
+        agent.navAgent.SetDestination(m_Current.transform.position);
     }
         
     public override void OnLeave() 

@@ -78,7 +78,7 @@ namespace UnityEngine.AI
             if (left <= 0)
                 return;
             velocity = to.normalized * speed;
-            transform.position += to.normalized * Math.Min(left, speed * Time.deltaTime);
+            transform.position += to.normalized * Math.Min(Math.Min(left + 0.01f, to.magnitude), speed * Time.deltaTime);
         }
     }
 }
