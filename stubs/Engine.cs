@@ -160,12 +160,12 @@ namespace UnityEngine
                 Send(c, "OnEnable");
         }
 
-        internal static void Disable(Component c)
+        internal static void Disable(Component c, bool wasEnabled = false)
         {
             var b = c as Behaviour;
             if (b == null || !c.awoken)
                 return;
-            if (b.enabled)
+            if (b.enabled || wasEnabled)
                 Send(c, "OnDisable");
             b.Disabled();
         }

@@ -157,7 +157,7 @@ namespace UnityEngine
                 if (value)
                     Engine.Enable(this);
                 else
-                    Engine.Disable(this);
+                    Engine.Disable(this, true);
             }
         }
 
