@@ -165,7 +165,7 @@ namespace Host
             {
                 var shown = agent.agentRenderer.enabled && agent.agentRenderer.gameObject.activeSelf;
                 Console.WriteLine("villager " + agent.name + " " + agent.transform.position + (agent.gameObject.activeSelf ? shown ? " shown" : " hidden" : " dead")
-                    + " mask " + agent.DiseaseIdMask);
+                    + " mask " + agent.DiseaseIdMask + (agent.agentRenderer.material.color.ToString() != Color.white.ToString() ? " " + agent.agentRenderer.material.color : ""));
             }
             foreach (var station in UnityEngine.Object.FindObjectsOfType<AgentStation>())
             {

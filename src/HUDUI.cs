@@ -361,7 +361,7 @@ public class HUDUI : InstantiatableUI<HUDUI, HUDCanvas>
         refreshTooltips.AddListener(() =>
         {
             // Counts every tracked agent with this disease bit, including inactive ones.
-            button.GetComponentInChildren<TooltipElement>().TooltipText = "This plague currently infects " +
+            button.GetComponentInChildren<TooltipElement>(true).TooltipText = "This plague currently infects " +
                 AgentTracker.Instance.GetEnumerator().Count(a => (a.DiseaseIdMask & (1 << diseaseId)) != 0) +
                 " inhabitants.";
         });

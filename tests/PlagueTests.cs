@@ -7,19 +7,19 @@ namespace Tests
 {
     public class PlagueTests
     {
-        static Play Started()
+        public static Play Started()
         {
             var play = new Play();
             play.Run("click newGameButton", "click newPlagueButton1", "click farmLocationButton");
             return play;
         }
 
-        static AgentBehaviour Still(int index, float x)
+        public static AgentBehaviour Still(int index, float x, float z = 60)
         {
             var agent = Play.Villagers[index];
             agent.enabled = false;
             agent.navAgent.enabled = false;
-            agent.transform.position = new Vector3(x, 0, 60);
+            agent.transform.position = new Vector3(x, 0, z);
             return agent;
         }
 

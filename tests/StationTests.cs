@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -23,6 +24,26 @@ namespace Tests
             Assert.Equal(0, first.DiseaseIdMask);
             Assert.Equal(1, second.DiseaseIdMask);
             Assert.False(first.freezeDiseases);
+        }
+    
+        [Fact]
+        public void ChurchCuresMoreOftenOnceItsIntervalHasGrown()
+        {
+            var play = new Play();
+            play.Run("click newGameButton", "wait 181");
+            var church = Play.Find<AgentChurchStation>();
+            var visitors = Play.Villagers.Take(3).ToArray();
+            foreach (var a in visitors)
+            {
+                a.freezeDiseases = false;
+                a.Afflict(1);
+            }
+
+            foreach (var slot in visitors.Select(church.CheckIn).ToArray())
+                church.CheckOut(slot);
+
+            Assert.Equal(new[] { 0, 0, 1 }, visitors.Select(a => a.DiseaseIdMask));
+            Assert.True(church.GetComponent<UnityEngine.AudioSource>().isPlaying);
         }
     }
 }
