@@ -59,14 +59,14 @@ namespace Host
                         break;
                     case "key":
                     case "press":
-                        var key = words[0] == "key" ? (KeyCode)Enum.Parse(typeof(KeyCode), words[1]) : KeyCode.Mouse0 + int.Parse(words[1]);
-                        Input.held.Add(key);
+                        var keys = words[1].Split('+').Select(k => words[0] == "key" ? (KeyCode)Enum.Parse(typeof(KeyCode), k) : KeyCode.Mouse0 + int.Parse(k)).ToList();
+                        Input.held.UnionWith(keys);
                         Frames(Number(words, 2, 0));
-                        Input.held.Remove(key);
+                        Input.held.ExceptWith(keys);
+                        Frames(0);
                         break;
                     case "mouse":
                         Input.mousePosition = new Vector3(Number(words, 1, 0), Number(words, 2, 0), 0);
-                        Frames(0);
                         break;
                     case "point":
                         var go = Find(target);
@@ -74,7 +74,6 @@ namespace Host
                             Console.WriteLine("no " + target);
                         else
                             Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
-                        Frames(0);
                         break;
                     case "scroll":
                         Input.mouseScrollDelta = new Vector2(0, Number(words, 1, 0));
@@ -149,7 +148,7 @@ namespace Host
                     if (c is Text && c.GetComponentInParent<LocationTracker>() == null)
                         Console.WriteLine("  text " + name + " \"" + ((Text)c).text + "\"" + Fade((Graphic)c));
                     else if (c is Button || c is Toggle)
-                        Console.WriteLine("  button " + name + (((Selectable)c).interactable ? "" : " (not interactable)")
+                        Console.WriteLine("  button " + name + (c is Toggle ? ((Toggle)c).isOn ? " on" : " off" : "") + (((Selectable)c).interactable ? "" : " (not interactable)")
                             + (c.GetComponent<Image>() != null && c.GetComponent<Image>().color.ToString() != Color.white.ToString() ? " " + c.GetComponent<Image>().color : ""));
                     else if (c is Slider)
                         Console.WriteLine("  slider " + name + " " + ((Slider)c).value);

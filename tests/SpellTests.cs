@@ -23,9 +23,9 @@ namespace Tests
             foreach (var a in new[] { source, first, second, third })
                 a.Afflict(1);
 
-            play.Run("click newPlagueButton1", "click explosionButton", "point " + source.name);
+            play.Run("click newPlagueButton1", "click explosionButton", "point " + source.name, "wait 0");
             Assert.Equal(Color.red.ToString(), source.agentRenderer.material.color.ToString());
-            play.Run("mouse 10 10");
+            play.Run("mouse 10 10", "wait 0");
             Assert.Equal(Color.white.ToString(), source.agentRenderer.material.color.ToString());
             play.Run("point " + healthy.name, "press 0", "wait 1");
             Assert.False(Dead(healthy));
