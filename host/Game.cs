@@ -14,6 +14,7 @@ namespace Host
         public Game(int seed)
         {
             Engine.Reset(seed);
+            Time.step = 1f / 30;
             Village.Setup();
             Engine.sceneBuilder = Village.Build;
             Engine.sceneBuilder();

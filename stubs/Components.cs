@@ -69,7 +69,7 @@ namespace UnityEngine
                 set { system.m_StartColor = value.color; }
             }
 
-            public float duration { get { return system.m_Duration; } set { system.m_Duration = value; } }
+            public float duration { get { return system.m_Duration; } }
         }
 
         public struct MinMaxGradient
@@ -125,12 +125,6 @@ namespace UnityEngine
         {
             bools[name] = value;
         }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools.TryGetValue(name, out value) && value;
-        }
     }
 
     /// <summary>A perspective camera over the vertical field of view and the screen size.</summary>
@@ -139,7 +133,7 @@ namespace UnityEngine
         [SerializeField]
         float m_FieldOfView = 60;
 
-        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+        public float fieldOfView { get { return m_FieldOfView; } }
 
         public static Camera main
         {
