@@ -99,7 +99,7 @@ namespace Host
 
         void Click(string name)
         {
-            var button = UnityEngine.Object.FindObjectsOfType<Selectable>().FirstOrDefault(s => s.gameObject.name == name && s.interactable);
+            var button = UnityEngine.Object.FindObjectsOfType<Selectable>().FirstOrDefault(s => s.gameObject.name == name && s.interactable && (s is Button || s is Toggle));
             if (button == null)
             {
                 Console.WriteLine("no clickable " + name);

@@ -65,7 +65,9 @@ namespace UnityEngine
                 agent.Move();
             foreach (var c in coroutines.ToList())
             {
-                if (!c.done && c.frame < Time.frameCount && Time.time >= c.until)
+                if (!Live(c.owner))
+                    c.done = true;
+                else if (!c.done && c.frame < Time.frameCount && Time.time >= c.until)
                     Step(c);
             }
             coroutines.RemoveAll(c => c.done);
