@@ -30,14 +30,14 @@ namespace UnityEngine.AI
         [SerializeField]
         float m_Radius = 0.5f;
 
-        public float speed { get { return m_Speed; } set { m_Speed = value; } }
+        internal float speed { get { return m_Speed; } set { m_Speed = value; } }
         public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
         public int avoidancePriority { get; set; }
         public bool isStopped { get; set; }
         public bool pathPending { get { return false; } }
         public bool hasPath { get; private set; }
-        public Vector3 destination { get; private set; }
+        internal Vector3 destination { get; private set; }
         public Vector3 velocity { get; private set; }
 
         public float remainingDistance

@@ -42,7 +42,7 @@ namespace UnityEngine
             quit = loadScene = false;
         }
 
-        public static void LoadScene()
+        internal static void LoadScene()
         {
             foreach (var go in gameObjects.Where(g => !g.asset && !g.keep && g.transform.parent == null).ToList())
                 DestroyNow(go);

@@ -89,7 +89,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
+        internal string tag { get { return gameObject.tag; } }
 
         public T GetComponent<T>()
         {

@@ -75,10 +75,10 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
+        internal static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void Reset()
         {

@@ -10,8 +10,8 @@ namespace UnityEngine
         Vector3 local = Vector3.zero, scale = Vector3.one;
         Quaternion localRot = Quaternion.identity;
 
-        public Transform parent { get; private set; }
-        public Transform root { get { return parent == null ? this : parent.root; } }
+        internal Transform parent { get; private set; }
+        internal Transform root { get { return parent == null ? this : parent.root; } }
 
         internal void CopyFrom(Transform t)
         {
@@ -49,12 +49,12 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             return position + rotation * Vector3.Scale(lossyScale, p);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             var s = lossyScale;
             var q = Quaternion.Inverse(rotation) * (p - position);
