@@ -142,12 +142,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Activated(GameObject root)
-        {
-            foreach (var c in root.transform.GetComponentsInChildren<Component>(true))
-                Enable(c);
-        }
-
         internal static void Enable(Component c)
         {
             if (!Live(c))

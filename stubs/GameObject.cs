@@ -30,6 +30,13 @@ namespace UnityEngine
         public string tag { get; set; }
         public Transform transform { get; private set; }
 
+        /// <summary>Marks this object and its children as a prefab asset, or as scene objects.</summary>
+        internal void MarkAsset(bool value)
+        {
+            foreach (var t in transform.GetComponentsInChildren<Transform>(true))
+                t.gameObject.asset = value;
+        }
+
         internal void Attach(Component c)
         {
             c.gameObject = this;

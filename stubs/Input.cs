@@ -169,8 +169,7 @@ namespace UnityEngine
             var go = asset as GameObject;
             if (go != null)
             {
-                foreach (var t in go.transform.GetComponentsInChildren<Transform>(true))
-                    t.gameObject.asset = true;
+                go.MarkAsset(true);
                 go.activeSelf = true;
             }
             assets[path] = asset;

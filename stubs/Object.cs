@@ -126,9 +126,7 @@ namespace UnityEngine
                 root.transform.position = position;
                 root.transform.rotation = rotation;
             }
-            foreach (var go in root.transform.GetComponentsInChildren<Transform>(true))
-                go.gameObject.asset = false;
-            Engine.Activated(root);
+            Engine.Change(root, () => root.MarkAsset(false));
             return map[original];
         }
 
