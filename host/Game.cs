@@ -128,6 +128,11 @@ namespace Host
             return g.crossFadeAlpha < 1 ? string.Format(CultureInfo.InvariantCulture, " alpha {0:F2}", g.crossFadeAlpha) : "";
         }
 
+        static string Tint(Color color)
+        {
+            return color.ToString() == Color.white.ToString() ? "" : " " + color;
+        }
+
         static string At(Vector3 p)
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", p.x, p.y);
@@ -150,7 +155,7 @@ namespace Host
                         Console.WriteLine("  text " + name + " \"" + ((Text)c).text + "\"" + Fade((Graphic)c));
                     else if (c is Button || c is Toggle)
                         Console.WriteLine("  button " + name + (c is Toggle ? ((Toggle)c).isOn ? " on" : " off" : "") + (((Selectable)c).interactable ? "" : " (not interactable)")
-                            + (c.GetComponent<Image>() != null && c.GetComponent<Image>().color.ToString() != Color.white.ToString() ? " " + c.GetComponent<Image>().color : ""));
+                            + (c.GetComponent<Image>() != null ? Tint(c.GetComponent<Image>().color) : ""));
                     else if (c is Slider)
                         Console.WriteLine("  slider " + name + " " + ((Slider)c).value);
                     else if (marker != null)
@@ -165,7 +170,7 @@ namespace Host
             {
                 var shown = agent.agentRenderer.enabled && agent.agentRenderer.gameObject.activeSelf;
                 Console.WriteLine("villager " + agent.name + " " + agent.transform.position + (agent.gameObject.activeSelf ? shown ? " shown" : " hidden" : " dead")
-                    + " mask " + agent.DiseaseIdMask + (agent.agentRenderer.material.color.ToString() != Color.white.ToString() ? " " + agent.agentRenderer.material.color : ""));
+                    + " mask " + agent.DiseaseIdMask + Tint(agent.agentRenderer.sharedMaterial.color));
             }
             foreach (var station in UnityEngine.Object.FindObjectsOfType<AgentStation>())
             {
