@@ -153,22 +153,25 @@ namespace Tests
             Assert.NotSame(material, factory.Get("Hidden/Post FX/Uber Shader"));
         }
 
+        static AgentSleepStation Home(string name, float scale)
+        {
+            var home = Village.Node(name, null).AddComponent<AgentSleepStation>();
+            home.transform.localScale = Vector3.one * scale;
+            Village.Set(home, "id", "Home");
+            Village.Set(home, "additionalEnterancePoints", new Transform[0]);
+            Village.Set(home, "enterancePoint", home.transform);
+            return home;
+        }
+
         [Fact]
         public void EditorCommandsCopyEntrancesCleanLinksAndPickAHome()
         {
-            var first = Scene<AgentSleepStation>("id", "Home", "additionalEnterancePoints", new Transform[0]);
-            first.name = "House 1";
-            first.transform.localScale = Vector3.one * 2;
+            Engine.Reset(1);
+            var first = Home("House 1", 2);
             var oldEntrance = Village.Node("Door", first.transform, 2, 0, 4).transform;
             Village.Set(first, "enterancePoint", oldEntrance);
-            var second = Village.Node("House 2", null).AddComponent<AgentSleepStation>();
-            second.transform.localScale = Vector3.one * 3;
-            Village.Set(second, "id", "Home");
-            Village.Set(second, "additionalEnterancePoints", new Transform[0]);
-            Village.Set(second, "enterancePoint", second.transform);
-            var barn = Village.Node("Barn", null).AddComponent<AgentSleepStation>();
-            Village.Set(barn, "id", "Home");
-            Village.Set(barn, "additionalEnterancePoints", new Transform[0]);
+            var second = Home("House 2", 3);
+            var barn = Home("Barn", 1);
             foreach (var s in new[] { first, second, barn })
                 s.gameObject.SetActive(true);
 
@@ -179,12 +182,12 @@ namespace Tests
             Assert.Null(barn.transform.Find("Enterance"));
 
             var node = Village.Node("Node", null).AddComponent<Pathnode>();
-            var links = new List<Pathnode> { null, node };
-            Village.Set(node, "m_AdjacentNodes", links);
+            var links = typeof(Pathnode).GetField("m_AdjacentNodes", BindingFlags.Instance | BindingFlags.NonPublic);
+            links.SetValue(node, new List<Pathnode> { null, node });
             node.gameObject.SetActive(true);
-            ((List<Pathnode>)typeof(Pathnode).GetField("m_AdjacentNodes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(node)).Add(null);
+            ((List<Pathnode>)links.GetValue(node)).Add(null);
             Call(node, "CheckAll");
-            Assert.Equal(new[] { node }, (List<Pathnode>)typeof(Pathnode).GetField("m_AdjacentNodes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(node));
+            Assert.Equal(new[] { node }, (List<Pathnode>)links.GetValue(node));
 
             var agent = Village.Node("Agent", null).AddComponent<AgentBehaviour>();
             Call(agent, "Reset");
