@@ -28,6 +28,7 @@ public class AgentBehaviour : MonoBehaviour
     AgentPhase currentPhase;
     [ShowInInspector]
     int currentPhaseIndex;
+    bool started;
 
     [ShowInInspector]
     public int DiseaseIdMask { get; private set; }
@@ -126,7 +127,8 @@ public class AgentBehaviour : MonoBehaviour
     public void Cure()
     {
         DiseaseIdMask = 0;
-        diseaseParticle.Stop();
+        if (diseaseParticle != null)
+            diseaseParticle.Stop();
         // A coroutine cannot run on an inactive object, so the cure effect is skipped then.
         if (cureParticle && gameObject.activeSelf)
         {
@@ -262,6 +264,9 @@ public class AgentBehaviour : MonoBehaviour
         currentPhaseIndex += phases.Length;
         currentPhaseIndex %= phases.Length;
         currentPhase = currentPhaseAssignment.instance;
+        // Start enters the first phase; a re-enabled agent enters its phase here.
+        if (started)
+            Start();
         StartCoroutine(DiseaseTick());
     }
     void OnDisable()
@@ -286,6 +291,7 @@ public class AgentBehaviour : MonoBehaviour
 
     void Start()
     {
+        started = true;
         // Converts the phase's fraction of a day into TimeInADay units.
         currentPhase.Enter(PhaseDuration(currentPhaseAssignment.startTime, nextPhaseAssignment.startTime) * MonoSingleton<TimeManager>.Instance.TimeInADay);
 

@@ -22,8 +22,8 @@ public class AgentSleepPhase : AgentPhase
     public override void Enter(float duration)
     {
         tasks.Clear();
-        tasks.Add(sleepTask.CreateState(agent));
-        tasks.Add(sleepTask.CreateState(agent));
+        for (int i = 0; i < taskSlots; i++)
+            tasks.Add(sleepTask.CreateState(agent));
         interval = duration / taskSlots;
         epoch = Time.time;
         currentTask = 0;

@@ -178,19 +178,19 @@ public class DiseaseExplosion : MonoBehaviour
         {
             var a = hit.collider.GetComponent<AgentBehaviour>();
 
-            if(a)
+            if(a && a.DiseaseIdMask != 0)
             {
-                if (a.DiseaseIdMask != 0) 
+                // Moving straight from one sick agent to another moves the hover colour.
+                if (hoveredAgent != a)
                 {
-                    // The hover colour is set only when no agent is hovered. Moving straight from
-                    // one sick agent to another keeps the first as hoveredAgent.
-                    if (!hoveredAgent)
-                        OnAgentHover(hoveredAgent = a);
+                    if (hoveredAgent)
+                        OnAgentLeaveHover(hoveredAgent);
+                    OnAgentHover(hoveredAgent = a);
+                }
 
-                    if (Input.GetMouseButtonDown(0))
-                    {
-                        selectedAgent = a;
-                    }
+                if (Input.GetMouseButtonDown(0))
+                {
+                    selectedAgent = a;
                 }
             }
             else if (hoveredAgent)

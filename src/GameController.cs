@@ -84,6 +84,7 @@ public class GameController : MonoBehaviour {
 
 	private void SpeedChange(int speed) {
 		lastSpeed = speed == 0 ? 1 : speed;
+		IsPaused = speed == 0;
 		switch (speed) {
 			case 0:
 				Time.timeScale = 0;
@@ -275,7 +276,10 @@ public class GameController : MonoBehaviour {
 		hudUi.onLocationSelected.RemoveListener(function);
 		hudUi.HideLocationWindow();
 
-		hudUi.StartNewPlague(FindObjectsOfType<AgentStation>().Where(s => s.infectable && s.diseaseId == -1 && LocationMatches(l, s.Id)).First());
+		var station = FindObjectsOfType<AgentStation>().FirstOrDefault(s => s.infectable && s.diseaseId == -1 && LocationMatches(l, s.Id));
+		if (station != null) {
+			hudUi.StartNewPlague(station);
+		}
 
 		plagueSelectRoutine = null;
 	}

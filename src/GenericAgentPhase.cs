@@ -51,10 +51,10 @@ public class GenericAgentPhase : AgentPhase
     public override void Enter(float duration)
     {
         this.tasks.Clear();
-        this.tasks.Add(GetRandomTask().CreateState(this.agent));
-        this.tasks.Add(GetRandomTask().CreateState(this.agent));
+        for (int i = 0; i < this.taskSlots; i++)
+            this.tasks.Add(GetRandomTask().CreateState(this.agent));
         // Each task gets an equal slot of the phase. Example: a 10 second phase with 2 slots gives
-        // 5 seconds per task. Only two tasks are created, whatever taskSlots says.
+        // 5 seconds per task.
         this.interval = duration / taskSlots;
         this.epoch = Time.time;
         this.currentTask = 0;

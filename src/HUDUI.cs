@@ -22,10 +22,10 @@ public class HUDUI : InstantiatableUI<HUDUI, HUDCanvas>
     private string deadTextTemplate;
     private string healthyTextTemplate;
 
-    // This helper function returns a cost based on how many upgrades have been made to the disease.
+    // This helper function returns how many upgrades have been made to the disease.
     public int TotalDiseaseLevel(DiseaseManager.Disease d)
     {
-        return gameController.alcoholismCost.GetCost(
+        return (
                                     d.alcoholicLevel +
                                     d.atheistLevel +
                                     d.coughLevel +

@@ -19,6 +19,7 @@ public class MoveToState : TaskState
 
     public override void OnEnter()
     {
+        agent.navAgent.isStopped = false;
         agent.navAgent.SetDestination(destination);
     }
 

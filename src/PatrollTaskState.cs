@@ -23,6 +23,7 @@ public class PatrollTaskState : TaskState
 
     public override void OnEnter() 
     {
+        agent.navAgent.isStopped = false;
         agent.navAgent.SetDestination(m_Current.transform.position);
     }
         

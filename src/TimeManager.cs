@@ -38,7 +38,7 @@ public class TimeManager : MonoSingleton<TimeManager> {
 	}
 
 	public void RestartTime() {
-		epoch = Time.time;
+		epoch = paused ? 0 : Time.time;
 	}
 
 	public void StopTime() {

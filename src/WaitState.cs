@@ -17,11 +17,10 @@ public class WaitState : TaskState
     public override void OnEnter()
     {
         epoch = Time.time;
-        // Random.Range is added on top of seconds, so the wait is roughly twice seconds. Example:
-        // seconds 2 and jitter 1 wait between 3.5 and 6 seconds.
-        waitFor = seconds + UnityEngine.Random.Range(
-            seconds - (jitter / 2), 
-            seconds + (jitter * 2)
+        // Example: seconds 2 and jitter 1 wait between 1 and 3 seconds.
+        waitFor = UnityEngine.Random.Range(
+            seconds - jitter, 
+            seconds + jitter
             );
     }
 

@@ -45,14 +45,13 @@ namespace UnityEngine.AI
             get { return hasPath ? Vector3.Distance(transform.position, destination) : 0; }
         }
 
-        /// <summary>Fails on a disabled agent; otherwise sets a new path and walks it.</summary>
+        /// <summary>Fails on a disabled agent; otherwise sets a new path, which the agent walks unless it is stopped.</summary>
         public bool SetDestination(Vector3 target)
         {
             if (!isActiveAndEnabled)
                 return false;
             destination = target;
             hasPath = true;
-            isStopped = false;
             return true;
         }
 

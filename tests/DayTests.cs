@@ -20,7 +20,10 @@ namespace Tests
             play.Run("click newGameButton", "wait 24");
             Assert.All(Play.Villagers, a => Assert.True(AtHome(a), a.name));
 
-            play.Run("wait 66");
+            Play.Villagers[0].gameObject.SetActive(false);
+            play.Run("wait 30");
+            Play.Villagers[0].gameObject.SetActive(true);
+            play.Run("wait 36");
             Assert.All(Play.Villagers, a => Assert.True(a.agentRenderer.enabled, a.name));
             Assert.True(Play.Villagers.Count(a => a.transform.position.z > -20) > 20);
 
@@ -37,6 +40,7 @@ namespace Tests
             var patrol = ScriptableObject.CreateInstance<PatrollTask>();
             Village.Set(patrol, "m_Path", "City");
             var state = patrol.CreateState(agent);
+            agent.navAgent.isStopped = true;
             agent.navAgent.ResetPath();
 
             state.OnEnter();

@@ -21,15 +21,16 @@ namespace Tests
         {
             var play = PlagueTests.Started();
             var window = play.Run("click newPlagueButton1", "look");
-            Assert.Contains("button greedButton\n  text level \"0/10\"\n  text cost \"31\"", window);
+            Assert.Contains("button greedButton\n  text level \"0/10\"\n  text cost \"5\"", window);
 
             var bought = play.Run("click greedButton", "look");
-            Assert.Contains("currencyScore \"69\"", bought);
-            Assert.Contains("button greedButton\n  text level \"1/10\"\n  text cost \"60\"", bought);
+            Assert.Contains("currencyScore \"95\"", bought);
+            Assert.Contains("button greedButton\n  text level \"1/10\"\n  text cost \"10\"", bought);
             Assert.Contains("button vomitButton\n", bought);
 
-            var broke = play.Run("click greedButton", "look", "click vomitButton");
-            Assert.Contains("currencyScore \"9\"", broke);
+            var broke = play.Run("click greedButton", "click vomitButton", "click vomitButton", "click vomitButton", "look", "click vomitButton");
+            Assert.Contains("currencyScore \"25\"", broke);
+            Assert.Contains("button vomitButton (not interactable)\n  text level \"3/10\"\n  text cost \"31\"", broke);
             Assert.Contains("button vomitButton (not interactable)", broke);
             Assert.Contains("no clickable vomitButton", broke);
             Assert.Equal(0.2f, DiseaseManager.Instance.WeightFromCategory(1, AgentTask.Task.Category.Greedy), 3);

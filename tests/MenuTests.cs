@@ -67,6 +67,7 @@ namespace Tests
             Assert.Contains("timescale 2", play.Run("key Alpha2", "look"));
             Assert.Contains("timescale 4", play.Run("key Alpha3", "look"));
             Assert.Contains("timescale 1", play.Run("key Alpha1", "look"));
+            Assert.Contains("timescale 0", play.Run("key Space", "key Alpha2", "key Space", "look"));
         }
 
         [Fact]

@@ -27,13 +27,17 @@ namespace Tests
             Assert.Equal(Color.red.ToString(), source.agentRenderer.material.color.ToString());
             play.Run("mouse 10 10", "wait 0");
             Assert.Equal(Color.white.ToString(), source.agentRenderer.material.color.ToString());
+            play.Run("point " + source.name, "wait 0", "point " + first.name, "wait 0");
+            Assert.Equal(Color.white.ToString(), source.agentRenderer.material.color.ToString());
+            Assert.Equal(Color.red.ToString(), first.agentRenderer.material.color.ToString());
             play.Run("point " + healthy.name, "press 0", "wait 1");
+            Assert.Equal(Color.white.ToString(), first.agentRenderer.material.color.ToString());
             Assert.False(Dead(healthy));
 
             play.Run("point " + source.name);
             int currency = GameController.Current.Currency;
             play.Run("press 0");
-            Assert.Equal(currency - 31, GameController.Current.Currency);
+            Assert.Equal(currency - 5, GameController.Current.Currency);
             Assert.Equal(1, DiseaseManager.Instance.GetDisease(0).explosionsUsed);
             play.Run("wait 0.4");
             Assert.False(Dead(source));
