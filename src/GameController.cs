@@ -311,7 +311,6 @@ public class GameController : MonoBehaviour {
 		if (Input.GetButtonDown("Jump")) {
 			if (IsPaused) {
 				SpeedChange(lastSpeed);
-				IsPaused = false;
 			} else {
 				Time.timeScale = 0;
 				IsPaused = true;
