@@ -165,19 +165,7 @@ namespace UnityEngine
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
-        internal Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (var t = transform; t != null; t = t.parent)
-                {
-                    var body = t.GetComponent<Rigidbody>();
-                    if (body != null)
-                        return body;
-                }
-                return null;
-            }
-        }
+        internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         internal virtual Vector3 Center { get { return transform.position; } }
         internal virtual float Radius { get { return 0; } }
