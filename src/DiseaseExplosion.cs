@@ -9,7 +9,7 @@ public class DiseaseExplosion : MonoBehaviour
     static DiseaseExplosion instance;
     static GameObject instanceObject;
 
-    GameController GC;
+    GameController gameController;
 
     List<AgentBehaviour> markedAgents = new List<AgentBehaviour>();
     List<Transform> hitAgents = new List<Transform>();
@@ -33,16 +33,15 @@ public class DiseaseExplosion : MonoBehaviour
             else
             {
                 instanceObject = new GameObject("DiseaseExplosionController");
-                var td = instanceObject.AddComponent<DiseaseExplosion>();
-                instance = td;
-                return td;
+                instance = instanceObject.AddComponent<DiseaseExplosion>();
+                return instance;
             }
         }
     }
 
     public void Init(GameController gc)
     {
-        this.GC = gc;
+        this.gameController = gc;
     }
 
     /// <summary>
@@ -66,8 +65,8 @@ public class DiseaseExplosion : MonoBehaviour
 
         // Both queries run before Kill, while the source collider is still enabled and its
         // position still valid.
-        var spreadAgents = Physics.OverlapSphere(source.transform.position, GC.diseaseExplosionRange, mask, QueryTriggerInteraction.Ignore);
-        var infectAgents = Physics.OverlapSphere(source.transform.position, GC.diseaseExplosionInfectRange, mask, QueryTriggerInteraction.Ignore);
+        var spreadAgents = Physics.OverlapSphere(source.transform.position, gameController.diseaseExplosionRange, mask, QueryTriggerInteraction.Ignore);
+        var infectAgents = Physics.OverlapSphere(source.transform.position, gameController.diseaseExplosionInfectRange, mask, QueryTriggerInteraction.Ignore);
 
         Debug.DrawRay(source.transform.position, Vector3.up * 100, Color.red, 3);
 
@@ -78,9 +77,7 @@ public class DiseaseExplosion : MonoBehaviour
         // out of 120 gives 0.25. With no tracked agents this divides 0 by 0.
         float total = MonoSingleton<AgentTracker>.Instance.GetEnumerator().Count();
         float dead = MonoSingleton<AgentTracker>.Instance.GetEnumerator().Count(a => !a.gameObject.activeSelf);
-        float per = (dead / total);
-
-        GC.WinCheck(per);
+        gameController.WinCheck(dead / total);
 
         var nextAgents = spreadAgents
                     .ToList()
