@@ -18,9 +18,9 @@ public class AgentSlotStation : AgentStation
     [SerializeField]
     private float selfDestructTime = 900;
 
-    public float SelfDestructTime { get { return (float)selfDestructTime; } }
+    public float SelfDestructTime { get { return selfDestructTime; } }
     public bool IsSelfDestructing { get { return selfDestructing; } }
-    public float SelfDestructTimeLeft { get { return (float)selfDestructTime - (Time.time - destructStartTime); } }
+    public float SelfDestructTimeLeft { get { return selfDestructTime - (Time.time - destructStartTime); } }
 
     [SerializeField]
     private string animationName;

@@ -24,7 +24,7 @@ public abstract class AgentStation : MonoBehaviour
         get
         {
             var choice = Random.Range(0, additionalEnterancePoints.Length+1);
-            var ep = (Transform)null;
+            Transform ep = null;
             if(choice == 0)
             {
                 ep = enterancePoint;

@@ -278,8 +278,8 @@ public class HUDUI : InstantiatableUI<HUDUI, HUDCanvas>
 
         // Both bars measure against everyone who has ever lived; e.g. 60 infected, 30 dead and 90
         // living gives 0.75 and 0.25. With nobody tracked the result is NaN.
-        Canvas.infectedbar.fillAmount = (float)(infected + dead) / (float)(total + dead);
-        Canvas.deadBar.fillAmount = (float)dead / (float)(total + dead);
+        Canvas.infectedbar.fillAmount = (float)(infected + dead) / (total + dead);
+        Canvas.deadBar.fillAmount = (float)dead / (total + dead);
 
         refreshTooltips.Invoke();
     }
