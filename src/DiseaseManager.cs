@@ -251,7 +251,7 @@ public class DiseaseManager : MonoBehaviour {
 				if (UnityEngine.Random.Range(0f, 1f) < probToInfectInRange) {
 					var otherAgent = buffer[i].gameObject.GetComponent<AgentBehaviour>();
 					if (otherAgent != null) {
-						int result = otherAgent.Afflict(agent.DiseaseIdMask);
+						otherAgent.Afflict(agent.DiseaseIdMask);
 					}
 				}
 			}

@@ -71,7 +71,6 @@ public class DiseaseTrackerCanvas : InstantiatableCanvas
 
         float fov = Camera.main.fieldOfView;
         Vector3 camPos = Camera.main.transform.position;
-        Quaternion camRot = Camera.main.transform.rotation;
         Vector3 camFwd = Camera.main.transform.forward;
 
         for (int i = 0; i < locationTrackers.Length; i++)
@@ -125,7 +124,6 @@ public class DiseaseTrackerCanvas : InstantiatableCanvas
 
         float fov = Camera.main.fieldOfView;
         Vector3 camPos = Camera.main.transform.position;
-        Quaternion camRot = Camera.main.transform.rotation;
         Vector3 camFwd = Camera.main.transform.forward;
 
         int index = 0;
