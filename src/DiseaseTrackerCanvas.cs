@@ -159,14 +159,14 @@ public class DiseaseTrackerCanvas : InstantiatableCanvas
                     // multiplied by 0.6.
                     tracker.rectT.localScale = Vector3.one * Mathf.InverseLerp(250, 100, proj.magnitude) * 0.6f;
 
-                    int imng = 0;
+                    int imageIndex = 0;
                     // Diseases beyond the marker's image count are not shown; lower ids take the
                     // first images.
-                    for (int i = 0; i < 32 && imng < tracker.images.Length; i++)
+                    for (int i = 0; i < colors.Length && imageIndex < tracker.images.Length; i++)
                     {
                         if ((1 << i & bitMask) != 0)
                         {
-                            var img = tracker.images[imng++];
+                            var img = tracker.images[imageIndex++];
 
                             img.enabled = true;
                             img.color = colors[i];
@@ -174,9 +174,9 @@ public class DiseaseTrackerCanvas : InstantiatableCanvas
                     }
 
                     // Disable remaining
-                    for (; imng < tracker.images.Length; imng++)
+                    for (; imageIndex < tracker.images.Length; imageIndex++)
                     {
-                        tracker.images[imng].enabled = false;
+                        tracker.images[imageIndex].enabled = false;
                     }
 
                     tracker.gameObject.SetActive(true);
