@@ -321,7 +321,7 @@ public class DiseaseManager : MonoBehaviour {
 
 	public AgentTask.Task SelectState(int idMask, AgentTask.Task[] tasks) {
 
-		var weights = tasks.Select(t => new bi<AgentTask.Task, float>(t, WeightFromCategory(idMask, t.category)));
+		var weights = tasks.Select(t => new { task = t, weight = WeightFromCategory(idMask, t.category) });
 
 		float sumWeight = weights.Sum(t => t.weight);
 

@@ -29,7 +29,7 @@ public class GenericAgentPhase : AgentPhase
     /// </summary>
     Task GetRandomTask()
     {
-        var weightTasks = defaultTasks.Select(t => new bi<WeightedTask, float>(t, Mathf.Max(0, t.weight + DiseaseManager.Instance.WeightFromCategory(agent.DiseaseIdMask, t.task.category))));
+        var weightTasks = defaultTasks.Select(t => new { task = t, weight = Mathf.Max(0, t.weight + DiseaseManager.Instance.WeightFromCategory(agent.DiseaseIdMask, t.task.category)) });
         float sum = weightTasks.Sum(t => t.weight);
         float rnd = UnityEngine.Random.Range(0, sum);
         float current = 0;
